@@ -1,0 +1,67 @@
+using UnityEngine;
+using System.Collections;
+using System.IO;
+using UnityEngine.UI;
+
+public class BalloonCreationPanel : Popup
+{
+
+    [SerializeField]
+    private Material m_Material;
+    public static BalloonCreationPanel instance;
+
+    private string m_texturePath;
+
+    // Use this for initialization
+    void Awake()
+    {
+        instance = this;
+        Hide(false);
+    }
+
+    void OnEnable()
+    {
+        // instance was set in Awake, which runs before OnEnable on the same object.
+        instance.OnShow += _OnShow;
+    }
+
+    void OnDisable()
+    {
+        instance.OnShow -= _OnShow;
+    }
+
+    private void _OnShow(string detail)
+    {
+        // The detail is a file path; a missing file leaves the previous texture on the material.
+        if (File.Exists(detail))
+        {
+            StartCoroutine("_LoadTexture", detail);
+        }
+    }
+
+    private IEnumerator _LoadTexture(string path)
+    {
+        m_texturePath = path;
+        WWW photoTexture = new WWW("file:///" + m_texturePath);
+        while (!photoTexture.isDone)
+        {
+            yield return 0;
+        }
+        // The texture is created at the loaded image's size and then filled from it.
+        Texture2D tex = new Texture2D(photoTexture.texture.width, photoTexture.texture.height);
+        photoTexture.LoadImageIntoTexture(tex);
+        m_Material.mainTexture = tex;
+    }
+
+    public void GoBack()
+    {
+        Hide();
+    }
+
+    public void SaveBalloon()
+    {
+        BalloonData data = new BalloonData();
+        DataStorage.instance.AddNewPlayerBalloon(data.balloonId);
+        Hide();
+    }
+}
