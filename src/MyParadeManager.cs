@@ -46,7 +46,7 @@ public class MyParadeManager : Singleton<MyParadeManager> {
         BalloonBrowserPanel.instance.OnHide += OnBalloonBrowserHidden;
 
         // loc proximity
-        LocationController.OnBridalinProximity += StartBalloonCaptureMode;
+        LocationController.OnMacysProximity += StartBalloonCaptureMode;
         LocationController.OnHeraldSquareProximity += StartBalloonCaptureMode;
     }
 
@@ -57,7 +57,7 @@ public class MyParadeManager : Singleton<MyParadeManager> {
         BalloonBrowserPanel.instance.OnShow -= OnBalloonBrowserShown;
         BalloonBrowserPanel.instance.OnHide -= OnBalloonBrowserHidden;
 
-        LocationController.OnBridalinProximity -= StartBalloonCaptureMode;
+        LocationController.OnMacysProximity -= StartBalloonCaptureMode;
         LocationController.OnHeraldSquareProximity -= StartBalloonCaptureMode;
     }
 

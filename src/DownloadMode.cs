@@ -1,0 +1,6 @@
+public enum DownloadMode
+{
+    Undefined,
+    Download,
+    Stream
+}

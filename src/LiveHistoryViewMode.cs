@@ -1,0 +1,6 @@
+public enum LiveHistoryViewMode
+{
+    GVR_HEADSET,
+    HOME_MOBILE,
+    HERALD_SQUARE
+}

@@ -1,0 +1,5 @@
+public enum MyParadeMode
+{
+    BalloonCapture,
+    Parade
+}
