@@ -56,13 +56,13 @@ public class ParadeTests : SceneTest
     }
 
     [Fact]
-    public void NearAStoreABalloonAppearsAndATapCapturesIt()
+    public void NearAStoreABalloonAppearsOneAtATimeAndATapCapturesIt()
     {
-        Run("tap GameController ChangeMode 4", "gps 40.7502 -73.9877", "wait 12");
+        Run("tap GameController ChangeMode 4", "gps 41.8837 -87.6278", "wait 12");
         Assert.Equal(1, Markerless().childCount);
         GameObject balloon = Markerless().GetChild(0).gameObject;
         string id = balloon.GetComponent<ParadeARBalloon>().id;
-        Run("wait 15");
+        Run("gps 40.7502 -73.9877", "wait 15");
         Assert.Equal(1, Markerless().childCount);
 
         Run("click MarkerlessParent#0", "wait 0.5");
@@ -70,5 +70,7 @@ public class ParadeTests : SceneTest
         Assert.True(DataStorage.LastBalloonCollected > DateTime.Now.AddMinutes(-1));
         Assert.True(balloon == null);
         Assert.Equal("StarsFX(Clone)", Markerless().GetChild(0).name);
+        Run("wait 14");
+        Assert.NotNull(Markerless().GetChild(1).GetComponent<ParadeARBalloon>());
     }
 }
