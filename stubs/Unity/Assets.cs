@@ -101,11 +101,9 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture };
+            return new Sprite();
         }
     }
 
@@ -133,7 +131,6 @@ namespace UnityEngine
 
         public bool isDone { get { return true; } }
         public string error { get; private set; }
-        public byte[] bytes { get { return data; } }
         public string text { get { return data == null ? null : Encoding.UTF8.GetString(data); } }
         public AssetBundle assetBundle { get { return data == null ? null : new AssetBundle(text); } }
 

@@ -119,7 +119,7 @@ namespace UnityEngine
 
     public struct Bounds
     {
-        public Vector3 center, size;
+        public Vector3 size;
     }
 
     // A model's renderer: a box of the given local size, in world units through the scales.
@@ -129,7 +129,7 @@ namespace UnityEngine
 
         public Bounds bounds
         {
-            get { return new Bounds { center = transform.position, size = Vector3.Scale(size, transform.lossyScale) }; }
+            get { return new Bounds { size = Vector3.Scale(size, transform.lossyScale) }; }
         }
     }
 
