@@ -26,7 +26,7 @@ public class LocationTests : SceneTest
         LocationController.OnMacysProximity += store;
         LocationController.OnFarOutsideMacys += farStore;
         DataStorage.OnHeraldSquarePresenceChange += present;
-        SetField(Get<LocationController>("LocationController"), "useTestLocations", testLocations);
+        Scenes.Set(Get<LocationController>("LocationController"), "useTestLocations", testLocations);
         Run(FormattableString.Invariant($"gps {lat} {lon}"), "wait 2");
         LocationController.OnHeraldSquareProximity -= inside;
         LocationController.OnNearOutsideHeraldSquare -= near;

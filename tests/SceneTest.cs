@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.UI;
@@ -48,11 +47,6 @@ public abstract class SceneTest : IDisposable
     protected static string Text(string name)
     {
         return Get<Text>(name).text;
-    }
-
-    protected static void SetField(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 
     // The browser's entries in sibling order.
