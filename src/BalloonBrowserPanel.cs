@@ -214,9 +214,9 @@ public class BalloonBrowserPanel : Popup
 		float current = m_ContentParent.GetComponent<RectTransform>().pivot.x;
 		float MoveX = 0;
 
-		if (to > m_pageCount)
+		if (to > 1)
 		{
-			to = m_pageCount;
+			to = 1;
 		}
 
 		while (m_ContentParent.GetComponent<RectTransform>().pivot.x != to)

@@ -47,9 +47,10 @@ public class BalloonCreationPanel : Popup
         {
             yield return 0;
         }
-        // The texture is created at the loaded image's size and then filled from it.
-        Texture2D tex = new Texture2D(photoTexture.texture.width, photoTexture.texture.height);
+        // Loading the image into the texture sizes it to the image.
+        Texture2D tex = new Texture2D(2, 2);
         photoTexture.LoadImageIntoTexture(tex);
+        photoTexture.Dispose();
         m_Material.mainTexture = tex;
     }
 

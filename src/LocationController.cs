@@ -96,6 +96,7 @@ public class LocationController : MonoBehaviour
         if (maxWait < 1)
         {
             print("Timed out");
+            Input.location.Stop();
             yield break;
         }
 
@@ -103,6 +104,7 @@ public class LocationController : MonoBehaviour
         if (Input.location.status == LocationServiceStatus.Failed)
         {
             print("Unable to determine device location");
+            Input.location.Stop();
             yield break;
         }
         else

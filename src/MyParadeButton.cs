@@ -20,6 +20,10 @@ public class MyParadeButton : MonoBehaviour {
         GameController.instance.OnModeChangeRequest += Reset;
 	}
 
+    void OnDestroy(){
+        GameController.instance.OnModeChangeRequest -= Reset;
+    }
+
     /// <summary>
     /// Reset is also Unity's editor reset message, so resetting the component in the inspector runs
     /// this too.

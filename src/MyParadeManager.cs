@@ -26,6 +26,7 @@ public class MyParadeManager : Singleton<MyParadeManager> {
     private ParticleSystem _starsFX;
 
     private int balloonIterator = 0;
+    private int paradeLoad = 0;
     private bool balloonSpawned = false;
     private Coroutine _coSpawnBalloons;
 
@@ -89,9 +90,11 @@ public class MyParadeManager : Singleton<MyParadeManager> {
 
     void _OnMyParadeModeChange(){
         // Resets the one-balloon flag and stops any pending spawn wait, so switching modes never
-        // leaves a spawn queued.
+        // leaves a spawn queued. A parade still loading is dropped, and the next starts from the first.
         balloonSpawned = false;
         StopAllCoroutines();
+        balloonIterator = 0;
+        paradeLoad++;
 
         if(GameController.instance.CurrentMyParadeMode == MyParadeMode.BalloonCapture){
             // WHEN IN BALLOON CAPTURE CLEAN THE PARADE BALLOONS
@@ -111,10 +114,11 @@ public class MyParadeManager : Singleton<MyParadeManager> {
     }
 
     void _OnModeChangeRequest(){
-        // Only the spawn coroutine is stopped here, but bundles are unloaded on every mode change
-        // request.
+        // Only the spawn coroutine is stopped here, clearing the one-balloon flag, but bundles are
+        // unloaded on every mode change request.
         if(_coSpawnBalloons != null){
             StopCoroutine(_coSpawnBalloons);
+            balloonSpawned = false;
         }
         BundleManager.instance.UnloadBundles();
     }
@@ -126,7 +130,11 @@ public class MyParadeManager : Singleton<MyParadeManager> {
     /// </summary>
     void LoadBalloonParade(){
         if(balloonIterator < DataStorage.MySortedBalloons.Count){
+            int load = paradeLoad;
             BundleManager.instance.LoadBundle(DataStorage.MySortedBalloons[balloonIterator],(response) =>{
+                if(load != paradeLoad){
+                    return;
+                }
                 GameObject balloon = Instantiate<GameObject>(response.LoadAsset<GameObject>("Model_" + DataStorage.MySortedBalloons[balloonIterator]));
                 balloon.AddComponent<ParadeBalloonMovemenat>();
                 balloon.transform.SetParent(m_MarkerlessParent.transform,false);

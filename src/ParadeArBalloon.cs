@@ -9,6 +9,7 @@ using Kudan.AR;
 public class ParadeARBalloon : MonoBehaviour ,IPointerClickHandler {
     public string id;
     public ParticleSystem CaptureEffect{get;set;}
+    private bool captured;
     
     void Start()
     {
@@ -40,6 +41,10 @@ public class ParadeARBalloon : MonoBehaviour ,IPointerClickHandler {
 
     public void OnPointerClick(PointerEventData eventData)
     {
+        if(captured){
+            return;
+        }
+        captured = true;
         Debug.Log("BALLOON COLLECTED!");
         DataStorage.instance.AddNewPlayerBalloon(id);
         DataStorage.LastBalloonCollected = DateTime.Now;

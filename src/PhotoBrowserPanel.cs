@@ -74,8 +74,9 @@ public class PhotoBrowserPanel : Popup {
                     // time.
                     yield return selfieTexture;
                 }
-                Texture2D tex = new Texture2D(selfieTexture.texture.width, selfieTexture.texture.height);
+                Texture2D tex = new Texture2D(2, 2);
                 selfieTexture.LoadImageIntoTexture(tex);
+                selfieTexture.Dispose();
 
                 go.GetComponent<PhotoBrowserListObject>().pathToImage = photofiles[i];
                 go.GetComponent<Image>().sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));

@@ -78,8 +78,9 @@ public class SelfieInterfacePanel : Popup {
         }
 
         Debug.Log("DONE LOADING SELFIE");
-        Texture2D tex = new Texture2D(selfieTexture.texture.width, selfieTexture.texture.height);
+        Texture2D tex = new Texture2D(2, 2);
         selfieTexture.LoadImageIntoTexture(tex);
+        selfieTexture.Dispose();
 
         // Crops a 310×310 circle of radius 155 around the screen centre. On a 1080×1920 capture, x
         // runs from 385 to 694 and y from 805 to 1114.
@@ -93,6 +94,8 @@ public class SelfieInterfacePanel : Popup {
         // Overwrites the screenshot with the circular crop, so the browser later shows the cropped
         // version.
         File.WriteAllBytes(selfieFilePath, cut_Tex.EncodeToPNG());
+        Destroy(tex);
+        Destroy(cut_Tex);
 
         //hand the cropped selfie over to balloon creation
         isSelfieInProgress = false;

@@ -42,9 +42,10 @@ public class SelfieSharePanel : Popup {
         }
 
         Debug.Log("DONE LOADING SELFIE");
-         Texture2D tex = new Texture2D(selfieTexture.texture.width,selfieTexture.texture.height);
+         Texture2D tex = new Texture2D(2, 2);
         selfieTexture.LoadImageIntoTexture(tex);
-        m_selfieImage.sprite = Sprite.Create(tex, new Rect(0, 0, 300, 200), new Vector2(0.5f, 0.5f));
+        selfieTexture.Dispose();
+        m_selfieImage.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
     }
 
     public void ShareToFacebook(){

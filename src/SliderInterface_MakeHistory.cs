@@ -90,8 +90,9 @@ public class SliderInterface_MakeHistory : SliderInterface {
             yield return selfieTexture;
         }
         Debug.Log("DONE LOADING SELFIE");
-        Texture2D tex = new Texture2D(selfieTexture.texture.width,selfieTexture.texture.height);
+        Texture2D tex = new Texture2D(2, 2);
         selfieTexture.LoadImageIntoTexture(tex);
+        selfieTexture.Dispose();
         // Cuts a 310x310 circle of radius 155 around the screenshot centre. A 1080x1920 shot gives
         // cx=540 and cy=960, sampling x 385..694 and y 805..1114.
         Texture2D cut_Tex = CalculateTexture(310,310,155f,tex.width / 2f,tex.height / 2f,tex);
@@ -101,6 +102,8 @@ public class SliderInterface_MakeHistory : SliderInterface {
         // Overwrites the screenshot with the cropped PNG, so the creation panel receives the
         // circular image under the same path.
         File.WriteAllBytes(m_photoFilePath, cut_Tex.EncodeToPNG());
+        Destroy(tex);
+        Destroy(cut_Tex);
         isPhotoInProgress = false;
         BalloonCreationPanel.instance.Show(m_photoFilePath);
     }

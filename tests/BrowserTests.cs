@@ -81,6 +81,8 @@ public class BrowserTests : SceneTest
         Assert.Equal(1f, content.pivot.x);
         Run("tap BalloonBrowserPanel ScrollLeft", "wait 0.5");
         Assert.Equal(0.5f, content.pivot.x);
+        Run("tap BalloonBrowserPanel ScrollRight", "wait 0.5", "tap BalloonBrowserPanel ScrollRight", "wait 0.5");
+        Assert.Equal(1f, content.pivot.x);
     }
 
     [Fact]

@@ -109,7 +109,7 @@ public class MakeHistoryTests : SceneTest
         Run("tap MakeHistoryUI TakePhoto", "wait 0.5");
         string photo = Photos().Single();
         Run("tap SelfieSharePanel Show " + photo, "wait 0.1");
-        Assert.NotNull(Get<Image>("Selfie").sprite);
+        Assert.Equal(new Rect(0, 0, 310, 310), Get<Image>("Selfie").sprite.rect);
         Run("tap SelfieSharePanel ShareToFacebook");
         Assert.True(FB.IsLoggedIn);
         Assert.True(Shown("SelfieSharePanel"));

@@ -44,7 +44,9 @@ public class ParadeTests : SceneTest
     {
         DataStorage.instance.AddNewPlayerBalloon("101");
         DataStorage.instance.AddNewPlayerBalloon("102");
-        Run("tap GameController ChangeMode 4", "tap MyParadeButton OnPressButton", "wait 0.2");
+        Run("tap GameController ChangeMode 4", "tap MyParadeButton OnPressButton", "tap MyParadeButton OnPressButton", "wait 0.2");
+        Assert.Equal(0, Markerless().childCount);
+        Run("tap MyParadeButton OnPressButton", "wait 0.2");
         Assert.Equal(2, Markerless().childCount);
         Transform first = Markerless().GetChild(0), second = Markerless().GetChild(1);
         Assert.Equal("Model_102(Clone)", second.name);
@@ -72,5 +74,12 @@ public class ParadeTests : SceneTest
         Assert.Equal("StarsFX(Clone)", Markerless().GetChild(0).name);
         Run("wait 14");
         Assert.NotNull(Markerless().GetChild(1).GetComponent<ParadeARBalloon>());
+    }
+
+    [Fact]
+    public void ModeChangeDuringTheSpawnWaitLetsTheNextReadingSpawn()
+    {
+        Run("tap GameController ChangeMode 4", "gps 41.8837 -87.6278", "wait 2", "tap GameController ChangeMode 2", "tap GameController ChangeMode 4", "wait 27");
+        Assert.Equal(1, Markerless().childCount);
     }
 }

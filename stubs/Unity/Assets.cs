@@ -103,11 +103,13 @@ namespace UnityEngine
     {
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite();
+            return new Sprite { rect = rect };
         }
+
+        public Rect rect { get; private set; }
     }
 
-    public class WWW
+    public class WWW : IDisposable
     {
         private readonly byte[] data;
         private Texture2D loaded;
@@ -148,6 +150,11 @@ namespace UnityEngine
         }
 
         public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(data); }
+
+        // The file was read whole; nothing native is held.
+        public void Dispose()
+        {
+        }
     }
 
     public class WWWForm
