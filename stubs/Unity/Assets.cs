@@ -112,7 +112,6 @@ namespace UnityEngine
     public class WWW : IDisposable
     {
         private readonly byte[] data;
-        private Texture2D loaded;
 
         // The file is read at once, so the download is done when the first yield returns.
         public WWW(string url)
@@ -135,19 +134,6 @@ namespace UnityEngine
         public string error { get; private set; }
         public string text { get { return data == null ? null : Encoding.UTF8.GetString(data); } }
         public AssetBundle assetBundle { get { return data == null ? null : new AssetBundle(text); } }
-
-        public Texture2D texture
-        {
-            get
-            {
-                if (loaded == null)
-                {
-                    loaded = new Texture2D(2, 2);
-                    loaded.LoadImage(data);
-                }
-                return loaded;
-            }
-        }
 
         public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(data); }
 
