@@ -113,7 +113,7 @@ public class BalloonBrowserPanel : Popup
             {
                 Debug.Log(string.Format("Adding balloonn id {0} to collection.", balloon.balloonId));
                 //instantiate
-                GameObject contentData = (GameObject)Instantiate(m_ListObject);
+                GameObject contentData = Instantiate(m_ListObject);
                 contentData.transform.parent = m_ContentParent.transform;
                 contentData.transform.localScale = Vector3.one;
                 // The position is m_balloons.Count + 1, so entries are numbered from 1 in display
@@ -137,7 +137,7 @@ public class BalloonBrowserPanel : Popup
 			for(int i = 0;i<DataStorage.MyBalloonData.Count;i++){
 		
 			//instantiate
-			GameObject contentData = (GameObject)Instantiate(m_ListObject);
+			GameObject contentData = Instantiate(m_ListObject);
 			contentData.transform.parent = m_ContentParent.transform;
 			contentData.transform.localScale = Vector3.one;
 			BalloonData dat = DataStorage.MyBalloonData[i];
@@ -161,7 +161,7 @@ public class BalloonBrowserPanel : Popup
         {
             if(!m_balloons.Contains(balloon)){
             //instantiate
-   			GameObject contentData = (GameObject)Instantiate(m_ListObject);
+   			GameObject contentData = Instantiate(m_ListObject);
    			contentData.transform.parent = m_ContentParent.transform;
     		contentData.transform.localScale = Vector3.one;
    			contentData.GetComponent<DraggableBalloonListObject>().Set(m_balloons.Count + 1, balloon, false, m_newBalloonIDs.Contains(balloon.balloonId));

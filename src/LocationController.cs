@@ -128,7 +128,7 @@ public class LocationController : MonoBehaviour
                 if (!useTestLocations && coStore.storeId == "-1")
                     continue;
                 //get the distance
-                double distance = (double)coMe.DistanceTo(coStore, UnitOfLength.Kilometers);
+                double distance = coMe.DistanceTo(coStore, UnitOfLength.Kilometers);
 
                 //set our closest if it's the first iteration or if it's closer than the last
                 if (closest == 0 || distance < closest)

@@ -54,7 +54,7 @@ public class ParadeARBalloon : MonoBehaviour ,IPointerClickHandler {
     IEnumerator CoCaptureEffect()
     {
         
-        ParticleSystem obj = Instantiate(CaptureEffect, gameObject.transform.position, Quaternion.identity) as ParticleSystem;
+        ParticleSystem obj = Instantiate(CaptureEffect, gameObject.transform.position, Quaternion.identity);
         // Reparented with world position kept, so the effect stays in the tracked scene after the
         // balloon is destroyed.
         obj.transform.SetParent(gameObject.transform.parent, true);

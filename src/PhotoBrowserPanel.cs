@@ -62,7 +62,7 @@ public class PhotoBrowserPanel : Popup {
             if (photofiles[i].Contains("BalloonSelfie_"))
             {
                 //instantiate our grid object
-                GameObject go = (GameObject)Instantiate(m_photoGridObjectPrefab);
+                GameObject go = Instantiate(m_photoGridObjectPrefab);
                 go.transform.parent = m_gridParent.transform;
                 // The file index makes each name unique for ItemSelected.
                 go.name = "photo_" + i;

@@ -31,17 +31,15 @@ namespace UnityEngine
 
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-        public static Object Instantiate(Object original) { return Clone(original); }
-
         public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original); }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             Object clone = Clone(original);
             Transform t = clone is GameObject ? ((GameObject)clone).transform : ((Component)clone).transform;
             t.position = position;
             t.rotation = rotation;
-            return clone;
+            return (T)clone;
         }
 
         // A GameObject is copied with its components and children; references inside it point at the copy.
