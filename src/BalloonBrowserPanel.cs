@@ -207,7 +207,7 @@ public class BalloonBrowserPanel : Popup
 
 	IEnumerator _SmoothScrollRight()
 	{
-		float m_Timer = 0;
+		float timer = 0;
 		// Each step moves the pivot by 1/m_pageCount, the balloon count / 10 truncated. For
 		// example, 25 balloons give 2 pages and steps of 0.5.
 		float to = m_ContentParent.GetComponent<RectTransform>().pivot.x + (1f / m_pageCount);
@@ -221,10 +221,10 @@ public class BalloonBrowserPanel : Popup
 
 		while (m_ContentParent.GetComponent<RectTransform>().pivot.x != to)
 		{
-			// Once m_Timer reaches 0.3 s, SmoothStep returns exactly `to` and the loop ends.
-			MoveX = Mathf.SmoothStep(current, to, m_Timer / 0.3f);
+			// Once timer reaches 0.3 s, SmoothStep returns exactly `to` and the loop ends.
+			MoveX = Mathf.SmoothStep(current, to, timer / 0.3f);
 			m_ContentParent.GetComponent<RectTransform>().pivot = new Vector2(MoveX, 0.5f);
-			m_Timer += Time.deltaTime;
+			timer += Time.deltaTime;
 			yield return 0;
 		}
 
@@ -233,7 +233,7 @@ public class BalloonBrowserPanel : Popup
 
 	IEnumerator _SmoothScrollLeft()
 	{
-		float m_Timer = 0;
+		float timer = 0;
 		float to = m_ContentParent.GetComponent<RectTransform>().pivot.x - (1f / m_pageCount);
 		float current = m_ContentParent.GetComponent<RectTransform>().pivot.x;
 		float MoveX = 0;
@@ -245,9 +245,9 @@ public class BalloonBrowserPanel : Popup
 
 		while (m_ContentParent.GetComponent<RectTransform>().pivot.x != to)
 		{
-			MoveX = Mathf.SmoothStep(current, to, m_Timer / 0.3f);
+			MoveX = Mathf.SmoothStep(current, to, timer / 0.3f);
 			m_ContentParent.GetComponent<RectTransform>().pivot = new Vector2(MoveX, 0.5f);
-			m_Timer += Time.deltaTime;
+			timer += Time.deltaTime;
 			yield return 0;
 		}
 

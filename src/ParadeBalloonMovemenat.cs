@@ -2,14 +2,14 @@ using UnityEngine;
 
 public class ParadeBalloonMovemenat : MonoBehaviour {
 
-    private float _orgiginalY;
+    private float _originalY;
     private float _randomOffset;
     private float _strength = 5;
     private float _moveSpeed = 10;
 
     void Start()
     {
-        _orgiginalY = transform.localPosition.y;
+        _originalY = transform.localPosition.y;
         // A random phase per balloon keeps the balloons from bobbing in step.
         _randomOffset = Random.Range(0, 5f);
     }
@@ -25,7 +25,7 @@ public class ParadeBalloonMovemenat : MonoBehaviour {
         // Y swings up to 5 units around the starting height. sin(2t) repeats every pi seconds,
         // about 3.1 s.
         transform.localPosition = new Vector3(transform.localPosition.x, 
-            _orgiginalY + (Mathf.Sin((Time.time + _randomOffset) * 2) * _strength), transform.localPosition.z);
+            _originalY + (Mathf.Sin((Time.time + _randomOffset) * 2) * _strength), transform.localPosition.z);
     }
 
     void Move()

@@ -11,9 +11,9 @@ public class PopupManager : MonoBehaviour {
 	/// </summary>
 	Popup visiblePopup;
 	/// <summary>
-	/// The popup stack.
+	/// The popup queue.
 	/// </summary>
-	readonly Queue<Popup> popupStack = new Queue<Popup> ();
+	readonly Queue<Popup> popupQueue = new Queue<Popup> ();
 
 	void Awake () 
 	{
@@ -25,13 +25,13 @@ public class PopupManager : MonoBehaviour {
 	{
 		// With an empty queue this returns before the visibility check, so visiblePopup is cleared
 		// only once another popup is queued.
-		if(popupStack.Count == 0) {
+		if(popupQueue.Count == 0) {
 			return;
 		}
 
 		// The next popup is dequeued only after the visible one has deactivated its GameObject.
 		if (visiblePopup == null) {
-			visiblePopup = popupStack.Dequeue ();
+			visiblePopup = popupQueue.Dequeue ();
 			visiblePopup.gameObject.SetActive (true);
 			if(visiblePopup.showElf){
 				Singleton<PopupElf>.Instance.Show();
@@ -58,7 +58,7 @@ public class PopupManager : MonoBehaviour {
 	/// <param name="popup">Popup.</param>
 	public void RegisterPopup(Popup popup) {
 		Debug.Log("Registering popup: " + popup);
-		popupStack.Enqueue (popup);
+		popupQueue.Enqueue (popup);
 	}
 
 }

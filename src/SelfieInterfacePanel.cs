@@ -105,16 +105,16 @@ public class SelfieInterfacePanel : Popup {
     }
 
     /// <summary>
-    /// Texture2D takes width first, so h is the width; both are 310 here.
+    /// The crop is w wide and h high; both are 310 here.
     /// </summary>
-    Texture2D CalculateTexture( int h,  int w, float r, float cx, float cy, Texture2D sourceTex)
+    Texture2D CalculateTexture( int w,  int h, float r, float cx, float cy, Texture2D sourceTex)
     {
 
 
         Color[] pixels = sourceTex.GetPixels(0, 0, sourceTex.width, sourceTex.height);
 
 
-        Texture2D cropTexture = new Texture2D(h, w);
+        Texture2D cropTexture = new Texture2D(w, h);
 
         for (int x = (int)(cx - r); x < cx + r; x++)
         {

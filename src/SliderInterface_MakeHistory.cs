@@ -112,11 +112,11 @@ public class SliderInterface_MakeHistory : SliderInterface {
     /// Pixels within r of (cx,cy) are copied and the square's corners are made transparent.
     /// Coordinates are shifted by (cx-r, cy-r) so the circle starts at 0,0.
     /// </summary>
-    private Texture2D CalculateTexture(int h, int w, float r, float cx, float cy, Texture2D sourceTex)
+    private Texture2D CalculateTexture(int w, int h, float r, float cx, float cy, Texture2D sourceTex)
    {
        Color[] data = sourceTex.GetPixels(0, 0, sourceTex.width, sourceTex.height);
 
-       Texture2D destTex = new Texture2D(h, w);
+       Texture2D destTex = new Texture2D(w, h);
 
        for (int x = (int)(cx-r); x < cx+r; x++) {
            for (int y = (int)(cy - r); y < cy+r; y++) {
