@@ -109,11 +109,6 @@ public class SelfieInterfacePanel : Popup {
     /// </summary>
     Texture2D CalculateTexture( int w,  int h, float r, float cx, float cy, Texture2D sourceTex)
     {
-
-
-        Color[] pixels = sourceTex.GetPixels(0, 0, sourceTex.width, sourceTex.height);
-
-
         Texture2D cropTexture = new Texture2D(w, h);
 
         for (int x = (int)(cx - r); x < cx + r; x++)

@@ -114,8 +114,6 @@ public class SliderInterface_MakeHistory : SliderInterface {
     /// </summary>
     private Texture2D CalculateTexture(int w, int h, float r, float cx, float cy, Texture2D sourceTex)
    {
-       Color[] data = sourceTex.GetPixels(0, 0, sourceTex.width, sourceTex.height);
-
        Texture2D destTex = new Texture2D(w, h);
 
        for (int x = (int)(cx-r); x < cx+r; x++) {

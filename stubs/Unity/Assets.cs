@@ -48,16 +48,6 @@ namespace UnityEngine
             return pixels[Math.Max(0, Math.Min(y, height - 1)) * width + Math.Max(0, Math.Min(x, width - 1))];
         }
 
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-        {
-            var block = new Color[blockWidth * blockHeight];
-            for (int row = 0; row < blockHeight; row++)
-            {
-                Array.Copy(pixels, (y + row) * width + x, block, row * blockWidth, blockWidth);
-            }
-            return block;
-        }
-
         public void SetPixel(int x, int y, Color color) { pixels[y * width + x] = color; }
 
         // There is no graphics card to upload to.
