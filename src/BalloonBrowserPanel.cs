@@ -182,8 +182,8 @@ public class BalloonBrowserPanel : Popup
 		{
 			if (response != null)
 			{
-				var tex = Instantiate(response.LoadAsset<Sprite>("Preview_" + data.balloonId));
-				m_PreviewSprite.sprite = tex;
+				var sprite = Instantiate(response.LoadAsset<Sprite>("Preview_" + data.balloonId));
+				m_PreviewSprite.sprite = sprite;
 				m_PreviewSprite.color = Color.white;
 			}
 		});

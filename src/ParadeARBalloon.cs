@@ -15,25 +15,25 @@ public class ParadeARBalloon : MonoBehaviour ,IPointerClickHandler {
     {
         // Both show and hide flip the active state. The balloon hides while the browser is open
         // and returns when it closes, provided it starts visible and events arrive in pairs.
-        BalloonBrowserPanel.instance.OnShow+= BalloonBrowserOpened;
-        BalloonBrowserPanel.instance.OnHide +=BalloonBrowserOpened;
+        BalloonBrowserPanel.instance.OnShow+= BalloonBrowserToggled;
+        BalloonBrowserPanel.instance.OnHide +=BalloonBrowserToggled;
     }
 
     void OnDestroy()
     {
         // Removal happens only on destroy, so an inactive balloon keeps listening and can
         // reappear.
-        BalloonBrowserPanel.instance.OnShow -= BalloonBrowserOpened;
-        BalloonBrowserPanel.instance.OnHide -=BalloonBrowserOpened;
+        BalloonBrowserPanel.instance.OnShow -= BalloonBrowserToggled;
+        BalloonBrowserPanel.instance.OnHide -=BalloonBrowserToggled;
     }
 
-    void BalloonBrowserOpened(string details)
+    void BalloonBrowserToggled(string details)
     {
         Debug.Log("HIDE/SHOW BALLOON!");
         gameObject.SetActive(!gameObject.activeSelf);
     }
 
-    void BalloonBrowserOpened()
+    void BalloonBrowserToggled()
     {
         Debug.Log("HIDE/SHOW BALLOON!");
         gameObject.SetActive(!gameObject.activeSelf);

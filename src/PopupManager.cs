@@ -53,7 +53,7 @@ public class PopupManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Registerer a Popup with the manager
+	/// Registers a Popup with the manager
 	/// </summary>
 	/// <param name="popup">Popup.</param>
 	public void RegisterPopup(Popup popup) {
